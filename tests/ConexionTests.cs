@@ -1,11 +1,10 @@
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace KNmViajeBD.Tests
 {
     public class ConexionTests : ServidorPrueba
     {
-        public ConexionTests() : base(18731) { }
-
         [Fact]
         public void ConectaEIngresa()
         {
@@ -19,6 +18,24 @@ namespace KNmViajeBD.Tests
                 Assert.Equal(1, Ingresar(viaje, "ana", "", out datos, out error));
                 Assert.Equal("Usuario o contraseña vacíos, por favor ingrese nuevamente", error);
             }
+        }
+
+        [Fact]
+        public void FallaDelServidorLlegaComoCOMException()
+        {
+            using (KNmViaje viaje = Conectar())
+            {
+                COMException ex = Assert.Throws<COMException>(() => viaje.ActualizarSalidas("PRG01"));
+                Assert.Equal("La sesión no ha iniciado, por favor ingrese con ProgramLogin", ex.Message);
+            }
+        }
+
+        [Fact]
+        public void DisposeCierraElCanal()
+        {
+            KNmViaje viaje = Ingresado();
+            viaje.Dispose();
+            Assert.Throws<COMException>(() => viaje.BuscarFechaServidor());
         }
     }
 }

@@ -1,18 +1,21 @@
 using System;
 using System.ServiceModel;
 using KNmViajeBD;
+using Xunit;
+
+// Mono's configuration reading is not thread-safe when ServiceHosts are built at once in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace KNmViajeBD.Tests
 {
-    /// <summary>Hosts the stand-in server on its own loopback port for each test of a class.</summary>
+    /// <summary>Hosts the stand-in server on a loopback port for each test.</summary>
     public abstract class ServidorPrueba : IDisposable
     {
-        protected readonly int puerto;
+        protected const int puerto = 18731;
         protected ServiceHost host;
 
-        protected ServidorPrueba(int puerto)
+        protected ServidorPrueba()
         {
-            this.puerto = puerto;
             host = KNmViajeWCF.KNmViajeWCF.Iniciar(puerto);
         }
 
@@ -20,6 +23,15 @@ namespace KNmViajeBD.Tests
         {
             KNmViaje viaje = new KNmViaje();
             viaje.Set_Appserver("localhost", puerto.ToString());
+            return viaje;
+        }
+
+        protected KNmViaje Ingresado()
+        {
+            KNmViaje viaje = Conectar();
+            object datos;
+            string error;
+            Ingresar(viaje, "ana", "secreto", out datos, out error);
             return viaje;
         }
 
