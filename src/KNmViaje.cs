@@ -55,8 +55,8 @@ namespace KNmViajeBD
         /// <summary>
         /// Rebuilds the channel from the last Set_Appserver values and replays the last
         /// ProgramLogin input, so both must have been called before any retry path runs. A result
-        /// of 1 from ProgramLogin is treated as a failed login; a communication failure during the
-        /// replay returns 0 and so does not throw here.
+        /// of 1 from ProgramLogin, which a communication failure during the replay also gives, is
+        /// treated as a failed login.
         /// </summary>
         private void InicializaServer()
         {
@@ -67,8 +67,7 @@ namespace KNmViajeBD
 
         /// <summary>
         /// The address values are kept so InicializaServer can build a fresh channel after the
-        /// session is lost. Each call replaces com with a new channel and does not close the old
-        /// one.
+        /// session is lost. Each call replaces com with a new channel and aborts the old one.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {            
@@ -77,6 +76,7 @@ namespace KNmViajeBD
             
             ServiceWrapper<IKNmViajeWCF> myserviceWrapper = new ServiceWrapper<IKNmViajeWCF>(valueA, valueB);
 
+            if (com != null) ((IClientChannel)com).Abort();
             com = myserviceWrapper.Channel;
         }
 
@@ -86,8 +86,8 @@ namespace KNmViajeBD
         }
 
         /// <summary>
-        /// A faulted WCF channel throws on Close, so it is aborted instead. Only the current
-        /// channel is released; channels replaced by Set_Appserver are not.
+        /// A faulted WCF channel throws on Close, so it is aborted instead. Channels replaced by
+        /// Set_Appserver were already aborted there.
         /// </summary>
         public void Dispose()
         {
@@ -352,13 +352,13 @@ namespace KNmViajeBD
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
