@@ -42,7 +42,7 @@ namespace KNmViajeBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA, g_valueB;
+        private string g_host, g_port;
 
         /// <summary>
         /// Shown to the user for timeouts and, in several methods, for communication failures, in
@@ -60,19 +60,19 @@ namespace KNmViajeBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
 
         /// <summary>
-        /// The address values are kept so InicializaServer can build a fresh channel after the
-        /// session is lost. Each call replaces com with a new channel and aborts the old one.
+        /// The host (valueA) and port (valueB) are kept so InicializaServer can build a fresh channel
+        /// after the session is lost. Each call replaces com with a new channel and aborts the old one.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {            
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = valueA;
+            g_port = valueB;
             
             ServiceWrapper<IKNmViajeWCF> myserviceWrapper = new ServiceWrapper<IKNmViajeWCF>(valueA, valueB);
 
