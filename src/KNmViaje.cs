@@ -493,8 +493,7 @@ namespace KNmViajeBD
             {
                 object[] arrParametros = (object[])pDataIN;
 
-                int p = com.GenerarRMT(arrParametros);
-                return p;
+                return com.GenerarRMT(arrParametros);
             }
                 catch (System.ServiceModel.FaultException ex)
             {
